@@ -1,0 +1,14 @@
+using DeviceDriverRoles;
+using System;
+using System.Diagnostics.Contracts;
+
+namespace DeviceDriverRoles
+{
+    /// <summary>
+    /// Null when no value is available.
+    /// </summary>
+    public interface IGetInductance
+    {
+        Nullable<Single> GetInductance ();
+    }
+}

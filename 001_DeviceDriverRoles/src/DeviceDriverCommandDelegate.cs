@@ -1,0 +1,7 @@
+namespace DeviceDriverRoles
+{
+    /// <summary>
+    /// A parameterless command callback.
+    /// </summary>
+    public delegate void DeviceDriverCommandDelegate();
+}

@@ -1,0 +1,11 @@
+namespace DeviceDriverRoles
+{
+    /// <summary>
+    /// Loads a recipe by name and exposes the current name.
+    /// </summary>
+    public interface ILoadRecipe
+    {
+        void LoadRecipe(string aName);
+        string RecipeName { get; set; }
+    }
+}
