@@ -11,14 +11,4 @@ namespace DeviceDriverRoles
         Never = 1,
         Triggered = 2
     }
-
-    /// <summary>
-    /// Shares its values with FlowControlMode but is a separate type.
-    /// </summary>
-    public enum RelativeHumidityControlMode
-    {
-        Always = 0,
-        Never = 1,
-        Triggered = 2
-    }
 }
