@@ -18,7 +18,7 @@ namespace Melmevan.SHDLC.SensorCable
         protected double _offset;
         #endregion
         #region private variables DevDriverState
-        private DevDriverState _driverState = DevDriverState.NOT_INITIALIZED;
+        private DevDriverState _driverState = DevDriverState.None;
         #endregion
 
         //Constructor
@@ -834,7 +834,7 @@ namespace Melmevan.SHDLC.SensorCable
             {
                 // The role methods report failure through the driver state and GetError instead of
                 // throwing. On an error they return null and keep the exception in _error.
-                _driverState = DevDriverState.INITIALISATION_IN_PROGRESS;
+                _driverState = DevDriverState.Pending;
                 if (_signed)
                     result = GetContinuousMeasurementSigned((int)Timeout.TotalMilliseconds);
                 else
@@ -844,12 +844,12 @@ namespace Melmevan.SHDLC.SensorCable
                 // _scaleFactor are set only by InitializeFlowReference, so before it runs the
                 // factor is 0 and every result is 0.
                 result = (result - _offset) * _scaleFactor;
-                _driverState = DevDriverState.INITIALIZED;
+                _driverState = DevDriverState.Complete;
             }
             catch (Exception ex)
             {
                 _error = ex;
-                _driverState = DevDriverState.ERROR;
+                _driverState = DevDriverState.Error;
             }
             return result;
         }
@@ -907,7 +907,7 @@ namespace Melmevan.SHDLC.SensorCable
             double? result = null;
             try
             {
-                _driverState = DevDriverState.INITIALISATION_IN_PROGRESS;
+                _driverState = DevDriverState.Pending;
                 UInt16 interval;
                 // Continuous mode is stopped before a single measurement is started. This method
                 // does not restart it afterwards, whereas GetTemperature and GetSerialNumber do.
@@ -919,12 +919,12 @@ namespace Melmevan.SHDLC.SensorCable
                 // an integer promoted to double, so a value of 0 gives infinity rather than an
                 // exception.
                 result = (result - Offset) / ScaleFactor;
-                _driverState = DevDriverState.INITIALIZED;
+                _driverState = DevDriverState.Complete;
             }
             catch (Exception ex)
             {
                 _error = ex;
-                _driverState = DevDriverState.ERROR;
+                _driverState = DevDriverState.Error;
             }
             return result;
         }
@@ -953,7 +953,7 @@ namespace Melmevan.SHDLC.SensorCable
             double? temperature = null;
             try
             {
-                _driverState = DevDriverState.INITIALISATION_IN_PROGRESS;
+                _driverState = DevDriverState.Pending;
 
                 #region stop continuous measurement, wait until sensor is no longer busy and read the sensor temperature
                 UInt16 interval;
@@ -984,12 +984,12 @@ namespace Melmevan.SHDLC.SensorCable
                 this.StartContinuousMeasurement(0); // use default value for interval
                 #endregion
 
-                _driverState = DevDriverState.INITIALIZED;
+                _driverState = DevDriverState.Complete;
             }
             catch (Exception ex)
             {
                 _error = ex;
-                _driverState = DevDriverState.ERROR;
+                _driverState = DevDriverState.Error;
             }
             return temperature;
         }
@@ -1011,7 +1011,7 @@ namespace Melmevan.SHDLC.SensorCable
             string result = null;
             try
             {
-                _driverState = DevDriverState.INITIALISATION_IN_PROGRESS;
+                _driverState = DevDriverState.Pending;
 
                 #region stop continuous measurement, wait until sensor is no longer busy and read the chip serial number
                 UInt16 interval;
@@ -1029,12 +1029,12 @@ namespace Melmevan.SHDLC.SensorCable
                 // running before.
                 this.StartContinuousMeasurement(0); // use default value for interval (0) to initialize flow
 
-                _driverState = DevDriverState.INITIALIZED;
+                _driverState = DevDriverState.Complete;
             }
             catch (Exception ex)
             {
                 _error = ex;
-                _driverState = DevDriverState.ERROR;
+                _driverState = DevDriverState.Error;
             }
             return result;
         }
