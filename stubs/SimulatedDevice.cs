@@ -63,7 +63,7 @@ namespace Melmevan.SHDLC.SensorCable
         public readonly ushort[] Registers = new ushort[256];
         public byte[] Firmware = new byte[0];
 
-        public bool ContinuousEnabled;
+        public bool ContinuousEnabled { get; private set; }
         public ushort Interval;
         public ushort Command;
         public ushort ParameterWord;
@@ -228,7 +228,7 @@ namespace Melmevan.SHDLC.SensorCable
                     if (aData.Length != 1) return StateDataSize;
                     string text = aData[0] == 1 ? ProductName : aData[0] == 2 ? ItemNumber : aData[0] == 3 ? SerialNumber.ToString() : null;
                     if (text == null) return StateParameterRange;
-                    aReply = Encoding.ASCII.GetBytes(text + "\0");
+                    aReply = Encoding.ASCII.GetBytes(text);
                     return 0;
                 case 0xD3: // reset
                     if (aData.Length != 0) return StateDataSize;

@@ -26,6 +26,8 @@ namespace SensorCable_GuiComponents
             loToolTip.SetToolTip(_BtnWriteToDevice, "Writes the access level settings to the device.");
 
             Dictionary<string, int> loDataSource = new Dictionary<string, int>();
+            loDataSource.Add("Operator", AccessLevels.Operator_Access_Level);
+            loDataSource.Add("R&D", AccessLevels.R_and_D_Access_Level);
             _CbxDeviceAccessLevel.DisplayMember = "Key";
             _CbxDeviceAccessLevel.ValueMember = "Value";
             // Key is the text shown to the user and Value is the integer level sent to and matched

@@ -1,3 +1,4 @@
+using Melmevan.SHDLC;
 using Melmevan.SHDLC.SensorCable;
 using System;
 using System.Windows.Forms;
@@ -63,6 +64,14 @@ namespace SensorCable_GuiComponents
         //
         protected override void ClickEventHandler(object sender, EventArgs e)
         {
+            try
+            {
+                ((ShdlcDevice)_Connector.Device).SaveFactoryDefaults();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK);
+            }
         }
     }
 }

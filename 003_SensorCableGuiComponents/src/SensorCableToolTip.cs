@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace SensorCable_GuiComponents
+{
+    /// <summary>
+    /// The tooltip of the panels.
+    /// </summary>
+    public class SensorCableToolTip : ToolTip
+    {
+    }
+}
