@@ -29,10 +29,12 @@ namespace SensorCable_GuiComponents
             Button btnBrowse = new Button { Name = "_BtnBrowse", Text = "Browse...", Location = new System.Drawing.Point(375, 10), Size = new System.Drawing.Size(80, 23) };
             Button btnUpdate = new Button { Name = "_BtnUpdate", Text = "Update", Location = new System.Drawing.Point(375, 42), Size = new System.Drawing.Size(80, 23) };
             _LblStatus = new Label { Name = "_LblStatus", Location = new System.Drawing.Point(12, 47), Size = new System.Drawing.Size(355, 20) };
+            Button btnClose = new Button { Name = "_BtnClose", Text = "Close", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(375, 74), Size = new System.Drawing.Size(80, 23) };
             btnBrowse.Click += new EventHandler(_BtnBrowse_Click);
             btnUpdate.Click += new EventHandler(_BtnUpdate_Click);
-            Controls.AddRange(new Control[] { label, _TbFirmwareFile, btnBrowse, btnUpdate, _LblStatus });
-            ClientSize = new System.Drawing.Size(467, 77);
+            Controls.AddRange(new Control[] { label, _TbFirmwareFile, btnBrowse, btnUpdate, btnClose, _LblStatus });
+            CancelButton = btnClose;
+            ClientSize = new System.Drawing.Size(467, 109);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
