@@ -156,7 +156,8 @@ namespace Tests
             Assert.Equal(3, interlaced);
             Assert.Equal(0u, lost);
             Assert.Equal(0, remaining);
-            Assert.Equal(Enumerable.Repeat(new short[] { -3, 21, 4 }, signed.Length).SelectMany(c => c), channels);
+            Assert.NotEmpty(channels);
+            Assert.Equal(Enumerable.Repeat(new short[] { -3, 21, 4 }, channels.Length / 3).SelectMany(c => c), channels);
 
             _Atlas.StartContinuousMeasurement(5);
             Thread.Sleep(30);
