@@ -78,6 +78,8 @@ namespace Tests
             Assert.Equal(MeasureType.Flow, _Atlas.MeasurementType);
             Assert.True(_Device.ContinuousEnabled);
             Assert.Equal((900 - 100) / 400.0, ((IGetDifferentialPressure)_Atlas).GetDifferentialPressure());
+            Assert.True(_Device.ContinuousEnabled);
+            Assert.NotNull(((IGetFlow)_Atlas).GetFlow());
             Assert.Equal(((1L << 14) | 2).ToString(), ((IGetSerialNumber)_Atlas).GetSerialNumber());
         }
 

@@ -94,14 +94,15 @@ namespace DeviceDriverRoles
 
      
         /// <summary>
-        /// Nothing is built or sent when no handler is attached. The event field is read twice, so
-        /// a handler removed between the check and the call can raise a null reference.
+        /// Nothing is built or sent when no handler is attached. The event field is read once, so
+        /// a handler removed on another thread cannot raise a null reference.
         /// </summary>
         protected void Log(string aLogMessage)
         {
-            if (DevLogEvent != null)
+            DevLogEventDelegate handler = DevLogEvent;
+            if (handler != null)
             {
-                DevLogEvent(this, new DevLogEventArgs(GetDeviceID() + " " + aLogMessage));
+                handler(this, new DevLogEventArgs(GetDeviceID() + " " + aLogMessage));
             }
         }
 

@@ -31,9 +31,10 @@ namespace DeviceDriverRoles
 
         protected void Log(string message)
         {
-            if (DevLogEvent != null)
+            DevLogEventDelegate handler = DevLogEvent;
+            if (handler != null)
             {
-                DevLogEvent(this, new DevLogEventArgs(GetDeviceID() + ": " + message));
+                handler(this, new DevLogEventArgs(GetDeviceID() + ": " + message));
             }
         }
 

@@ -909,9 +909,10 @@ namespace Melmevan.SHDLC.SensorCable
             {
                 _driverState = DevDriverState.Pending;
                 UInt16 interval;
-                // Continuous mode is stopped before a single measurement is started. This method
-                // does not restart it afterwards, whereas GetTemperature and GetSerialNumber do.
-                if (IsContinuousMeasurementEnabled(out interval)) StopContinuousMeasurement();
+                // Continuous mode is stopped before a single measurement is started and, if it was
+                // running, restarted with its interval afterwards.
+                bool wasContinuous = IsContinuousMeasurementEnabled(out interval);
+                if (wasContinuous) StopContinuousMeasurement();
                 StartSingleMeasurement();
                 result = GetSingleMeasurementUnsigned((int)Timeout.TotalMilliseconds);
                 // Unlike GetFlow, this divides by ScaleFactor and subtracts the virtual Offset,
@@ -919,6 +920,7 @@ namespace Melmevan.SHDLC.SensorCable
                 // an integer promoted to double, so a value of 0 gives infinity rather than an
                 // exception.
                 result = (result - Offset) / ScaleFactor;
+                if (wasContinuous) StartContinuousMeasurement(interval);
                 _driverState = DevDriverState.Complete;
             }
             catch (Exception ex)

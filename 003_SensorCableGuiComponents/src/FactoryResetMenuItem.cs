@@ -104,6 +104,7 @@ namespace SensorCable_GuiComponents
             catch (Exception ex)
             {                
                 MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK);
+                if (_Connector.Connected) _AppEventNotifier.SendEvent(AppEventNotifier.AppEventType.DeviceConnected);
             }
         }
     }

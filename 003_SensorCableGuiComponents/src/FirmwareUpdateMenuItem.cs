@@ -67,6 +67,7 @@ namespace SensorCable_GuiComponents
                 FirmwareUpdateForm frm = new FirmwareUpdateForm(_AppEventNotifier, _Connector);
                 // Modal: the click handler does not return until the update dialog is closed.
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch (Exception ex)
             {

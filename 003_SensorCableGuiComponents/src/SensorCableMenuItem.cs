@@ -168,6 +168,7 @@ namespace SensorCable_GuiComponents
             catch (Exception xEx)
             {
                 MessageBox.Show(xEx.Message, "Error", MessageBoxButtons.OK);
+                if (_Connector.Connected) _AppEventNotifier.SendEvent(AppEventNotifier.AppEventType.DeviceConnected);
             }
         }
     }

@@ -341,6 +341,7 @@ namespace SensorCable_GuiComponents
                 _tbRxCommand.Text = "";
                 _tbRxSize.Text = "";
                 _tbRxData.Text = "";
+                _tbRxDataDez.Text = "";
                 _tbRxErrorstate.Text = "";
                 _tbRxChecksum.Text = "";
 
