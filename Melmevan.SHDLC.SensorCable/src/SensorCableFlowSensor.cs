@@ -130,7 +130,7 @@ namespace Melmevan.SHDLC.SensorCable
                 result = SensorCableDllAdapter.GetLastMeasurementAllChannels(this._Connection.PortHandle, 0, base._SlaveAddr, 1, dataToGet);
                 if (result == 0)
                     break;
-                else if (result == 1376)
+                else if (result == NO_NEW_VALUE)
                 {
                     if (millisecondsTimeout != -1)
                     {
@@ -196,7 +196,7 @@ namespace Melmevan.SHDLC.SensorCable
             SensorCableException.ThrowIfError(SensorCableDllAdapter.GetMeasurementBufferSigned(this._Connection.PortHandle, 0, base._SlaveAddr, dataToGet, out dataLength));
             // The copy length comes from the device. A reported length above 127 would make
             // ConstrainedCopy throw.
-            short[] measureResult = new short[(int)dataLength];
+            short[] measureResult = new short[dataLength];
             Array.ConstrainedCopy(dataToGet, 0, measureResult, 0, dataLength);
             return measureResult;
         }
@@ -206,7 +206,7 @@ namespace Melmevan.SHDLC.SensorCable
             ushort[] dataToGet = new ushort[127];
             byte dataLength;
             SensorCableException.ThrowIfError(SensorCableDllAdapter.GetMeasurementBufferUnsigned(this._Connection.PortHandle, 0, base._SlaveAddr, dataToGet, out dataLength));
-            ushort[] measureResult = new ushort[(int)dataLength];
+            ushort[] measureResult = new ushort[dataLength];
             Array.ConstrainedCopy(dataToGet, 0, measureResult, 0, dataLength);
             return measureResult;
         }
@@ -216,7 +216,7 @@ namespace Melmevan.SHDLC.SensorCable
             short[] dataToGet = new short[127];
             byte dataLength;
             SensorCableException.ThrowIfError(SensorCableDllAdapter.GetExtendedBufferSigned(this._Connection.PortHandle, 0, base._SlaveAddr, dataToGet, out dataLength));
-            short[] measureResult = new short[(int)dataLength];
+            short[] measureResult = new short[dataLength];
             Array.ConstrainedCopy(dataToGet, 0, measureResult, 0, dataLength);
             return measureResult;
         }
@@ -226,7 +226,7 @@ namespace Melmevan.SHDLC.SensorCable
             ushort[] dataToGet = new ushort[127];
             byte dataLength;
             SensorCableException.ThrowIfError(SensorCableDllAdapter.GetExtendedBufferUnsigned(this._Connection.PortHandle, 0, base._SlaveAddr, dataToGet, out dataLength));
-            ushort[] measureResult = new ushort[(int)dataLength];
+            ushort[] measureResult = new ushort[dataLength];
             Array.ConstrainedCopy(dataToGet, 0, measureResult, 0, dataLength);
             return measureResult;
         }
@@ -243,7 +243,7 @@ namespace Melmevan.SHDLC.SensorCable
             SensorCableException.ThrowIfError(SensorCableDllAdapter.GetInterlacedBufferSigned(this._Connection.PortHandle, 0, base._SlaveAddr,
                 dataToGet, out dataLength, out NbrOfLostData, out NbrOfRemainingData, out NbrOfInterlacedData));
             // The lost, remaining and interlaced counts come from the same call as the samples.
-            short[] measureResult = new short[(int)dataLength];
+            short[] measureResult = new short[dataLength];
             Array.ConstrainedCopy(dataToGet, 0, measureResult, 0, dataLength);
             return measureResult;
         }
@@ -263,7 +263,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.StartContinuousMeasurement(aConnection.PortHandle, 1, (Byte)0, aInterval);
+            uint broadcastResult = SensorCableDllAdapter.StartContinuousMeasurement(aConnection.PortHandle, 1, 0, aInterval);
             if (broadcastResult != 0)
                 return false;
             else
@@ -290,7 +290,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.StartContMeasurementWithResolution(aConnection.PortHandle, 1, (Byte)0, aInterval, aResolution);
+            uint broadcastResult = SensorCableDllAdapter.StartContMeasurementWithResolution(aConnection.PortHandle, 1, 0, aInterval, aResolution);
             if (broadcastResult != 0)
                 return false;
             else
@@ -315,7 +315,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.TriggerContinuousMeasurement(aConnection.PortHandle, 1, (Byte)0);
+            uint broadcastResult = SensorCableDllAdapter.TriggerContinuousMeasurement(aConnection.PortHandle, 1, 0);
             if (broadcastResult != 0)
                 return false;
             else
@@ -338,7 +338,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.StopContinuousMeasurement(aConnection.PortHandle, 1, (Byte)0);
+            uint broadcastResult = SensorCableDllAdapter.StopContinuousMeasurement(aConnection.PortHandle, 1, 0);
             if (broadcastResult != 0)
                 return false;
             else
@@ -363,7 +363,7 @@ namespace Melmevan.SHDLC.SensorCable
             aDeviceResponse = new Dictionary<int, int>();
             aMeasurement = new Dictionary<int, short>();
             Int16 measureResult;
-            uint broadcastResult = SensorCableDllAdapter.GetLastMeasurementSigned(aConnection.PortHandle, 1, (Byte)0, out measureResult);
+            uint broadcastResult = SensorCableDllAdapter.GetLastMeasurementSigned(aConnection.PortHandle, 1, 0, out measureResult);
             if (broadcastResult != 0)
                 return false;
             else
@@ -392,7 +392,7 @@ namespace Melmevan.SHDLC.SensorCable
             aDeviceResponse = new Dictionary<int, int>();
             aMeasurement = new Dictionary<int, ushort>();
             UInt16 measureResult;
-            uint broadcastResult = SensorCableDllAdapter.GetLastMeasurementUnsigned(aConnection.PortHandle, 1, (Byte)0, out measureResult);
+            uint broadcastResult = SensorCableDllAdapter.GetLastMeasurementUnsigned(aConnection.PortHandle, 1, 0, out measureResult);
             if (broadcastResult != 0)
                 return false;
             else
@@ -422,7 +422,7 @@ namespace Melmevan.SHDLC.SensorCable
             // samples are copied out before the next call.
             Int16[] measureResult = new Int16[127];
             Byte resultLength;
-            uint broadcastResult = SensorCableDllAdapter.GetMeasurementBufferSigned(aConnection.PortHandle, 1, (Byte)0, measureResult, out resultLength);
+            uint broadcastResult = SensorCableDllAdapter.GetMeasurementBufferSigned(aConnection.PortHandle, 1, 0, measureResult, out resultLength);
             if (broadcastResult != 0)
                 return false;
             else
@@ -438,8 +438,8 @@ namespace Melmevan.SHDLC.SensorCable
                     if (result != 0)
                         allDevicesRespond = false;
                     aDeviceResponse.Add(deviceAddress, result);
-                    singleMeasureResult = new Int16[(int)resultLength];
-                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, (int)resultLength);
+                    singleMeasureResult = new Int16[resultLength];
+                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, resultLength);
                     // A failed device maps to null. Its length is still used for the copy above.
                     aMeasurements.Add(deviceAddress, (result == 0) ? singleMeasureResult : null);
                 }
@@ -454,7 +454,7 @@ namespace Melmevan.SHDLC.SensorCable
             aMeasurements = new Dictionary<int, UInt16[]>();
             UInt16[] measureResult = new UInt16[127];
             Byte resultLength;
-            uint broadcastResult = SensorCableDllAdapter.GetMeasurementBufferUnsigned(aConnection.PortHandle, 1, (Byte)0, measureResult, out resultLength);
+            uint broadcastResult = SensorCableDllAdapter.GetMeasurementBufferUnsigned(aConnection.PortHandle, 1, 0, measureResult, out resultLength);
             if (broadcastResult != 0)
                 return false;
             else
@@ -470,8 +470,8 @@ namespace Melmevan.SHDLC.SensorCable
                     if (result != 0)
                         allDevicesRespond = false;
                     aDeviceResponse.Add(deviceAddress, result);
-                    singleMeasureResult = new UInt16[(int)resultLength];
-                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, (int)resultLength);
+                    singleMeasureResult = new UInt16[resultLength];
+                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, resultLength);
                     aMeasurements.Add(deviceAddress, (result == 0) ? singleMeasureResult : null);
                 }
                 return allDevicesRespond;
@@ -485,7 +485,7 @@ namespace Melmevan.SHDLC.SensorCable
             aMeasurements = new Dictionary<int, Int16[]>();
             short[] measureResult = new short[127];
             Byte resultLength;
-            uint broadcastResult = SensorCableDllAdapter.GetExtendedBufferSigned(aConnection.PortHandle, 1, (Byte)0, measureResult, out resultLength);
+            uint broadcastResult = SensorCableDllAdapter.GetExtendedBufferSigned(aConnection.PortHandle, 1, 0, measureResult, out resultLength);
             if (broadcastResult != 0)
                 return false;
             else
@@ -501,8 +501,8 @@ namespace Melmevan.SHDLC.SensorCable
                     if (result != 0)
                         allDevicesRespond = false;
                     aDeviceResponse.Add(deviceAddress, result);
-                    singleMeasureResult = new short[(int)resultLength];
-                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, (int)resultLength);
+                    singleMeasureResult = new short[resultLength];
+                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, resultLength);
                     aMeasurements.Add(deviceAddress, (result == 0) ? singleMeasureResult : null);
                 }
                 return allDevicesRespond;
@@ -516,7 +516,7 @@ namespace Melmevan.SHDLC.SensorCable
             aMeasurements = new Dictionary<int, UInt16[]>();
             UInt16[] measureResult = new UInt16[127];
             Byte resultLength;
-            uint broadcastResult = SensorCableDllAdapter.GetExtendedBufferUnsigned(aConnection.PortHandle, 1, (Byte)0, measureResult, out resultLength);
+            uint broadcastResult = SensorCableDllAdapter.GetExtendedBufferUnsigned(aConnection.PortHandle, 1, 0, measureResult, out resultLength);
             if (broadcastResult != 0)
                 return false;
             else
@@ -532,8 +532,8 @@ namespace Melmevan.SHDLC.SensorCable
                     if (result != 0)
                         allDevicesRespond = false;
                     aDeviceResponse.Add(deviceAddress, result);
-                    singleMeasureResult = new UInt16[(int)resultLength];
-                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, (int)resultLength);
+                    singleMeasureResult = new UInt16[resultLength];
+                    Array.ConstrainedCopy(measureResult, 0, singleMeasureResult, 0, resultLength);
                     aMeasurements.Add(deviceAddress, (result == 0) ? singleMeasureResult : null);
                 }
                 return allDevicesRespond;
@@ -544,7 +544,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.ClearBuffer(aConnection.PortHandle, 1, (Byte)0);
+            uint broadcastResult = SensorCableDllAdapter.ClearBuffer(aConnection.PortHandle, 1, 0);
             if (broadcastResult != 0)
                 return false;
             else
@@ -567,7 +567,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.SetTotalizatorStatus(aConnection.PortHandle, 1, (Byte)0, aEnabled ? (Byte)1 : (Byte)0);
+            uint broadcastResult = SensorCableDllAdapter.SetTotalizatorStatus(aConnection.PortHandle, 1, 0, aEnabled ? (Byte)1 : (Byte)0);
             if (broadcastResult != 0)
                 return false;
             else
@@ -579,7 +579,7 @@ namespace Melmevan.SHDLC.SensorCable
                         throw new Exception("ShdlcDevice.SetTotalizatorStatusBroadcast: one of the device addresses is out of range [0...254].");
                     // The follow-up request always passes status 0. Only the broadcast carries
                     // aEnabled.
-                    result = Convert.ToInt32(SensorCableDllAdapter.SetTotalizatorStatus(aConnection.PortHandle, 2, Convert.ToByte(deviceAddress), (Byte)0));
+                    result = Convert.ToInt32(SensorCableDllAdapter.SetTotalizatorStatus(aConnection.PortHandle, 2, Convert.ToByte(deviceAddress), 0));
                     if (result != 0)
                         allDevicesRespond = false;
                     aDeviceResponse.Add(deviceAddress, result);
@@ -592,7 +592,7 @@ namespace Melmevan.SHDLC.SensorCable
         {
             Boolean allDevicesRespond = true;
             aDeviceResponse = new Dictionary<int, int>();
-            uint broadcastResult = SensorCableDllAdapter.ResetTotalizator(aConnection.PortHandle, 1, (Byte)0);
+            uint broadcastResult = SensorCableDllAdapter.ResetTotalizator(aConnection.PortHandle, 1, 0);
             if (broadcastResult != 0)
                 return false;
             else
@@ -617,7 +617,7 @@ namespace Melmevan.SHDLC.SensorCable
             aDeviceResponse = new Dictionary<int, int>();
             aValue = new Dictionary<int, Int64>();
             Int64 result;
-            uint broadcastResult = SensorCableDllAdapter.GetTotalizatorValue(aConnection.PortHandle, 1, (Byte)0, out result);
+            uint broadcastResult = SensorCableDllAdapter.GetTotalizatorValue(aConnection.PortHandle, 1, 0, out result);
             if (broadcastResult != 0)
                 return false;
             else
