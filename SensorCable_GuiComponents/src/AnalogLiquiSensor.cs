@@ -96,12 +96,12 @@ namespace SensorCable_GuiComponents
         " field is out of range [0...4].");
       }
 
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
+      _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
       // 768 * field + 694 is FLOW_SCALE_FACTOR within that field's block. For example, field 4
       // reads address 3766.
       UInt16 lFlowScaleFactor = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
         (UInt16)(aCalibrationField * 768 + 694));
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
+      _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
       return lFlowScaleFactor;
     }
@@ -113,7 +113,7 @@ namespace SensorCable_GuiComponents
         " field is out of range [0...4].");
       }
 
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
+      _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
       // The low three bits of the setup register pick one of eight 768-word blocks, with the user
       // register at offset 704. For example, liquid 2 gives address 2 * 768 + 704 = 2240.
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
@@ -125,7 +125,7 @@ namespace SensorCable_GuiComponents
       lEepromUserRegister |= (UInt16)(aCalibField << 4);
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
         (UInt16)(liquidNumber * 768 + 704), lEepromUserRegister);        // User Register
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
+      _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
     }
 
 
@@ -135,12 +135,12 @@ namespace SensorCable_GuiComponents
     /// </summary>
     public int GetDefaultCalibField()
     {
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
+      _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
       UInt16 lEepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
         (UInt16)(liquidNumber * 768 + 704)); // User Register
       int lCalibField = ((lEepromUserRegister & 0x0070) >> 4);
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
+      _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
       return lCalibField;
     }
@@ -153,7 +153,7 @@ namespace SensorCable_GuiComponents
     public stAnalogSettings ReadCurrentAnalogSettings(bool aGenerateDefault)
     {
 
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
+      _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
       if (!aGenerateDefault)
       {
         // read the information, caution
@@ -221,7 +221,7 @@ namespace SensorCable_GuiComponents
       _AnalogSettings.Pulsewith = _PulseDuration;
       _AnalogSettings.IgnoreNegValues = (_DigitalConfiguration & 0x20) == 0x20;
 
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
+      _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
       return _AnalogSettings;
     }
@@ -354,7 +354,7 @@ namespace SensorCable_GuiComponents
         aAnalogSettings.UpSwitchHyst / 2.0) * _ScaleFactor + 0.5);
       _activeCalibrationField = (UInt16)aAnalogSettings.Calibfield;
 
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
+      _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
 
       // write setting valid mark
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
@@ -438,7 +438,7 @@ namespace SensorCable_GuiComponents
       // write setting valid mark
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
         CalibrationAreaFlowAnalog.SETTINGS_VALID, _SettingsValid);
-      ((ShdlcDevice)_Connector.Device).SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
+      _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
       // The caller's struct is cached as given, not the rounded and truncated values just written.
       _AnalogSettings = aAnalogSettings;

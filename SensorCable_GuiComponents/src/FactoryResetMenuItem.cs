@@ -69,7 +69,7 @@ namespace SensorCable_GuiComponents
                     _AppEventNotifier.SendEvent(AppEventNotifier.AppEventType.DeviceWillDisconnect);
                     Application.DoEvents();
 
-                    ((ShdlcDevice)_Connector.Device).FactoryReset();
+                    _Connector.Device.FactoryReset();
 
                     // Gives the device 500 ms after the reset before the port is reconnected.
                     System.Threading.Thread.Sleep(500);

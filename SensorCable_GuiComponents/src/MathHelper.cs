@@ -11,11 +11,10 @@ namespace SensorCable_GuiComponents
 
             foreach (float lSample in aSamples)
             {
-                float lFloat = (float)lSample;
-                lAccumulator += lFloat;
+                lAccumulator += lSample;
             }
 
-            return (lAccumulator / (float)(aSamples.Length));
+            return (lAccumulator / aSamples.Length);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace SensorCable_GuiComponents
         {
             try
             {
-                ((ShdlcDevice)_Connector.Device).SaveFactoryDefaults();
+                _Connector.Device.SaveFactoryDefaults();
             }
             catch (Exception ex)
             {

@@ -64,9 +64,7 @@ namespace SensorCable_GuiComponents
         {
             try
             {   
-                // The connected device must be a SensorCableDevice. Any other type fails the cast
-                // and ends in the error box below.
-                ushort selftestResult = ((SensorCableDevice)_Connector.Device).DeviceSelftest();
+                ushort selftestResult = _Connector.Device.DeviceSelftest();
                 // Zero means every check passed. Each set bit marks one failed check.
                 if (selftestResult == 0)
                 {

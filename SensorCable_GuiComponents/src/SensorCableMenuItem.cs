@@ -42,17 +42,17 @@ namespace SensorCable_GuiComponents
 
         public virtual void ConnectedDeviceChanged(object o, bool aIsConnected)
         {
-            throw new Exception(GetType().Name.ToString() + ".ConnectedDeviceChanged: override of this function not found.");
+            throw new Exception(GetType().Name + ".ConnectedDeviceChanged: override of this function not found.");
         }
 
         protected virtual void ClickEventHandler(object sender, EventArgs e)
         {
-            throw new Exception(GetType().Name.ToString() + ".ClickEventHandler: override of this function not found.");
+            throw new Exception(GetType().Name + ".ClickEventHandler: override of this function not found.");
         }
 
         public virtual void AppEventHandler(AppEventNotifier.AppEventType aEventReason)
         {
-            throw new Exception(GetType().Name.ToString() + ".AppEventHandler: override of this function not found.");
+            throw new Exception(GetType().Name + ".AppEventHandler: override of this function not found.");
         }
     }
 

@@ -43,7 +43,7 @@ namespace SensorCable_GuiComponents
         public virtual void ResizeHandler(object sender, EventArgs e)
         {
             // A derived panel without an override fails at its first resize.
-            throw new Exception(this.GetType().Name.ToString() + ".ResizeHandler: override of this function not found.");
+            throw new Exception(this.GetType().Name + ".ResizeHandler: override of this function not found.");
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace SensorCable_GuiComponents
         public virtual void AppEventHandler(AppEventNotifier.AppEventType aEventReason)
         {
             // Every derived panel must override this too.
-            throw new Exception(this.GetType().Name.ToString() + ".AppEventHandler: override of this function not found.");
+            throw new Exception(this.GetType().Name + ".AppEventHandler: override of this function not found.");
         }
 
         /// <summary>

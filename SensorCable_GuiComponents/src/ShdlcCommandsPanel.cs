@@ -53,7 +53,7 @@ namespace SensorCable_GuiComponents
 
         public static byte[] StringToByteArray(String aString)
         {
-            int NumberChars = 0;
+            int NumberWords = 0;
 
             // Only single spaces separate words. Empty words from repeated spaces are dropped, and
             // an empty string gives an empty array.
@@ -63,14 +63,14 @@ namespace SensorCable_GuiComponents
             {
                 if (words[i].Length >= 1)
                 {
-                    filtered[NumberChars] = words[i];
-                    NumberChars++;
+                    filtered[NumberWords] = words[i];
+                    NumberWords++;
                 }
             }
 
-            byte[] bytes = new byte[NumberChars];
+            byte[] bytes = new byte[NumberWords];
 
-            for (int i = 0; i < NumberChars; ++i)
+            for (int i = 0; i < NumberWords; ++i)
             {
                 // Each word is parsed as hex. A word that is not hex throws FormatException, and
                 // one above FF throws OverflowException.
@@ -121,7 +121,7 @@ namespace SensorCable_GuiComponents
                     {
                         // The int arithmetic wraps, so a first byte of 80 or more gives a negative
                         // two's-complement value. For example, FF FF FF FF gives -1.
-                        int lValue = (int)16777216 * (RxDataByteArray[4 * i + 0]) + (int)65536 * (RxDataByteArray[4 * i + 1]) + (int)256 * (RxDataByteArray[4 * i + 2]) + (int)(RxDataByteArray[4 * i + 3]);
+                        int lValue = 16777216 * (RxDataByteArray[4 * i + 0]) + 65536 * (RxDataByteArray[4 * i + 1]) + 256 * (RxDataByteArray[4 * i + 2]) + (RxDataByteArray[4 * i + 3]);
                         lStringBuilder.Append(lValue + " ");
                     }
                 }
@@ -382,7 +382,7 @@ namespace SensorCable_GuiComponents
                 {
                     words[2] = words[2].Trim(':');
                     UInt32 errorCode = Convert.ToByte(words[2], 10);
-                    MessageBox.Show(((ShdlcDevice)_Connector.Device).TranslateErrorCode(errorCode), "Error", MessageBoxButtons.OK);
+                    MessageBox.Show(_Connector.Device.TranslateErrorCode(errorCode), "Error", MessageBoxButtons.OK);
                  }
                 else
                 {
