@@ -97,10 +97,10 @@ namespace SensorCable_GuiComponents
       }
 
       _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
-      // 768 * field + 694 is FLOW_SCALE_FACTOR within that field's block. For example, field 4
-      // reads address 3766.
+      // FLOW_SCALE_FACTOR within that field's block. For example, field 4 reads address 3766.
       UInt16 lFlowScaleFactor = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(aCalibrationField * 768 + 694));
+        (UInt16)(aCalibrationField * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET +
+        CalibrationAreaFlowAnalog.FLOW_SCALE_FACTOR));
       _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
       return lFlowScaleFactor;
@@ -118,13 +118,13 @@ namespace SensorCable_GuiComponents
       // register at offset 704. For example, liquid 2 gives address 2 * 768 + 704 = 2240.
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
       UInt16 lEepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 704));        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704));        // User Register
       // Mask 0xff8f clears bits 4..6, which hold the default calibration field. Fields 0..4 fit in
       // those three bits, so field 3 becomes 0x0030.
       lEepromUserRegister &= 0xff8f;
       lEepromUserRegister |= (UInt16)(aCalibField << 4);
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
-        (UInt16)(liquidNumber * 768 + 704), lEepromUserRegister);        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704), lEepromUserRegister);        // User Register
       _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
     }
 
@@ -138,7 +138,7 @@ namespace SensorCable_GuiComponents
       _Connector.Device.SetAccessLevel(AccessLevels.R_and_D_Access_Level, true, RAndDAccessPassword);
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
       UInt16 lEepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 704)); // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704)); // User Register
       int lCalibField = ((lEepromUserRegister & 0x0070) >> 4);
       _Connector.Device.SetAccessLevel(AccessLevels.Operator_Access_Level, true, 0UL);
 
@@ -181,13 +181,13 @@ namespace SensorCable_GuiComponents
       }
 
       _AnalogSettings.Calibfield = _activeCalibrationField;
-      _AnalogSettings.MeasureInterval = (Int32)_AdvancedConfiguration[17];
+      _AnalogSettings.MeasureInterval = _AdvancedConfiguration[17];
       // The clamp keeps interval * length within what GetIntervalAndResolution produces, because
       // every tier there ends at a length of 1000.
       if (_MovingAverageLength > 1000) _MovingAverageLength = 1000;
-      _AnalogSettings.FilterTime = ((Int32)_AdvancedConfiguration[17]) * _MovingAverageLength;
-      _AnalogSettings.MovingAverageLength = (Int32)_MovingAverageLength;
-      _AnalogSettings.MeasureInterval = (int)_AdvancedConfiguration[17];
+      _AnalogSettings.FilterTime = _AdvancedConfiguration[17] * _MovingAverageLength;
+      _AnalogSettings.MovingAverageLength = _MovingAverageLength;
+      _AnalogSettings.MeasureInterval = _AdvancedConfiguration[17];
       // Resolution is bits 5..7 of word 5 plus 9, which gives 9..16.
       _AnalogSettings.Resolution = ((_AdvancedConfiguration[5] >> 5) & 0x07) + 9;
       _AnalogSettings.AoutMinFlow = (double)_FlowAtVmin / _ScaleFactor;
@@ -366,23 +366,23 @@ namespace SensorCable_GuiComponents
       // mark is written only after every block below, so a write sequence that stops part way
       // reads back as invalid, and ReadCurrentAnalogSettings falls back to defaults.
       UInt16 lEepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 704));        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704));        // User Register
       // This is the same bits 4..6 update as SetDefaultCalibField, so the user register follows
       // the field just chosen.
       lEepromUserRegister &= 0xff8f;
       lEepromUserRegister |= (UInt16)(_activeCalibrationField << 4);
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
-        (UInt16)(liquidNumber * 768 + 704), lEepromUserRegister);        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704), lEepromUserRegister);        // User Register
 
       // update Advanced Configuration in eeprom
       UInt16 lAdvancedConfiguration = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 705));        // Advanced Configuration
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 705));        // Advanced Configuration
       // Mask 0xf1ff clears bits 9..11, where the same resolution - 9 value is kept. For example,
       // resolution 12 gives 3 << 9 = 0x0600.
       lAdvancedConfiguration &= 0xf1ff;
       lAdvancedConfiguration |= (UInt16)((lResolution - 9) << 9);
       ((SensorCable.SensorCableFlowSensor)_Connector.Device).WriteEeprom(
-        (UInt16)(liquidNumber * 768 + 705), lAdvancedConfiguration);
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 705), lAdvancedConfiguration);
 
       for (UInt16 i1 = 0; i1 < 19; i1++)
       {
@@ -449,7 +449,7 @@ namespace SensorCable_GuiComponents
 
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
       _EepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 704));        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704));        // User Register
       UInt16 lCalibField = (UInt16)((_EepromUserRegister & 0x70) >> 4);
 
       for (int i = 0; i < 19; i++)
@@ -495,7 +495,7 @@ namespace SensorCable_GuiComponents
 
       int liquidNumber = _Connector.Device.ReadRegister(SensorCable.TitanRegister.CalibrationSetupRegister) & 0x07;
       _EepromUserRegister = ((SensorCable.SensorCableFlowSensor)_Connector.Device).ReadEeprom(
-        (UInt16)(liquidNumber * 768 + 704));        // User Register
+        (UInt16)(liquidNumber * CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET + 704));        // User Register
       int lCalibField = (_EepromUserRegister & 0x0070) >> 4;
 
       // The calibration field comes from the low two bits of word 5 only when bit 0x0800 is set.
@@ -599,10 +599,10 @@ namespace SensorCable_GuiComponents
         CalibrationAreaFlowAnalog.CALIB_AREA_OFFSET * _activeCalibrationField)));
 
       // get MinValue and MaxValue from LUT and Scalefactor
-      GetMinMaxFromLUT((ushort)_activeCalibrationField, out _MinLutValue, out _MaxLutValue);
+      GetMinMaxFromLUT(_activeCalibrationField, out _MinLutValue, out _MaxLutValue);
       // The LUT limits, scale factor and unit are also taken from the resolved active field, not
       // from the user register's field.
-      GetScalefactorAndUnit((ushort)_activeCalibrationField, out _ScaleFactor, out _UnitCoding);
+      GetScalefactorAndUnit(_activeCalibrationField, out _ScaleFactor, out _UnitCoding);
     }
 
     void GetCalibfieldData(UInt16 aCalibfield)
@@ -687,22 +687,18 @@ namespace SensorCable_GuiComponents
     /// </summary>
     string DecodeFlowUnit(UInt16 aUnit)
     {
-      string[] lPrefix, lDenominator, lNumerator;
       int lPrefixVal, lDenVal, lNumVal;
 
       string lFlowUnits = null;
 
-      string[] lUnitsPrefix1 = { "x", "x", "x", "n", "u", "m", "c", "d", "", "-", "h", "k",
+      string[] lPrefix = { "x", "x", "x", "n", "u", "m", "c", "d", "", "-", "h", "k",
       "M", "G", "x", "x" };
-      lPrefix = lUnitsPrefix1;
-      string[] lUnitsDenominator1 = { "", "us", "ms", "s", "min", "h", "day", "x", "x",
+      string[] lDenominator = { "", "us", "ms", "s", "min", "h", "day", "x", "x",
       "x", "x", "x", "x", "x", "x", "x" };
-      lDenominator = lUnitsDenominator1;
-      string[] lUnitsNumerator1 = { "ln", "sl", "sl", "sl", "x", "x", "x", "x", "l", "g", "x",
+      string[] lNumerator = { "ln", "sl", "sl", "sl", "x", "x", "x", "x", "l", "g", "x",
       "x",
         "x", "x", "x", "x", "Pa", "bar", "mH2O", "inH2O", "x", "x", "x", "x", "x", "x", "x", "x",
         "x", "x", "x", "x" };
-      lNumerator = lUnitsNumerator1;
 
       lPrefixVal = aUnit & 0x000F;
       lFlowUnits = lPrefix[lPrefixVal];
@@ -733,35 +729,29 @@ namespace SensorCable_GuiComponents
     /// </summary>
     string GetBaseUnit(UInt16 aUnit, out double oFactor)
     {
-      string[] lPrefix, lDenominator, lNumerator;
-      double[] lImpactiX;
       int lPrefixVal, lDenVal, lNumVal;
       string lFlowUnits = null;
 
-      string[] lUnitsPrefix1 = { "x", "x", "x", "n", "u", "m", "c", "d", "", "-", "h", "k",
+      string[] lPrefix = { "x", "x", "x", "n", "u", "m", "c", "d", "", "-", "h", "k",
       "M", "G", "x", "x" };
-      lPrefix = lUnitsPrefix1;
-      string[] lUnitsDenominator1 = { "", "us", "ms", "s", "min", "h", "day", "x", "x",
+      string[] lDenominator = { "", "us", "ms", "s", "min", "h", "day", "x", "x",
       "x", "x", "x", "x", "x", "x", "x" };
-      lDenominator = lUnitsDenominator1;
       // milliseconds per time unit of the denominator: -, us, ms, s, min, h, day
-      double[] lUnitsValueExponents = new double[] { 1.00, 0.001, 1.0, 1000.0, 60000.0, 3600000.0,
+      double[] lMillisecondsPerTimeUnit = new double[] { 1.00, 0.001, 1.0, 1000.0, 60000.0, 3600000.0,
         86400000.0, 1.0, 1.0, 1.0, 1.0, 1.0,
         1.0, 1.0, 1.0, 1.0
       };
-      lImpactiX = lUnitsValueExponents;
-      string[] lUnitsNumerator1 = { "ln", "sl", "sl", "sl", "x", "x", "x", "x", "l", "g", "x",
+      string[] lNumerator = { "ln", "sl", "sl", "sl", "x", "x", "x", "x", "l", "g", "x",
       "x",
         "x", "x", "x", "x", "Pa", "bar", "mH2O", "inH2O", "x", "x", "x", "x", "x", "x", "x", "x",
         "x", "x", "x", "x" };
-      lNumerator = lUnitsNumerator1;
 
       lPrefixVal = aUnit & 0x000F;
       lFlowUnits = lPrefix[lPrefixVal];
       lNumVal = (aUnit & 0x1F00) >> 8;
       lFlowUnits += lNumerator[lNumVal];
       lDenVal = (aUnit & 0x00F0) >> 4;
-      oFactor = lImpactiX[lDenVal];
+      oFactor = lMillisecondsPerTimeUnit[lDenVal];
 
       // in case of errors, create empty string
       if (lPrefix[lPrefixVal] == "x" || lNumerator[lNumVal] == "x")
