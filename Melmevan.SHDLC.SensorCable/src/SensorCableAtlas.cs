@@ -26,9 +26,9 @@ namespace Melmevan.SHDLC.SensorCable
         {
             get
             {
-                ushort o;
-                SensorCableException.ThrowIfError(SensorCableDllAdapter.GetOffset(_Connection.PortHandle, _SlaveAddr, out o));
-                return o;
+                ushort offset;
+                SensorCableException.ThrowIfError(SensorCableDllAdapter.GetOffset(_Connection.PortHandle, _SlaveAddr, out offset));
+                return offset;
             }
         }
 
